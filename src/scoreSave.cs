@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum scoreSave : int
+{
+    playerprefs = 0,
+    webserver = 1,
+    none = 2,
+}
