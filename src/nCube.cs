@@ -54,6 +54,7 @@ public class nCube : MonoBehaviour {
 	public bool tweening;
 	int mapMode = 0;
 	string[] mapModeOptions = {"","",""};
+	string[] cubeSizes = {"2","3","4","5","6","7","8","9","10"};
 	
 	float tStart = -1;
 	float tGameStart;
@@ -444,6 +445,31 @@ public class nCube : MonoBehaviour {
 		if (Time.time - tStart<=rotTime+.5f) {
 			rotationContainer.transform.rotation = Quaternion.Slerp(rotationDummy1.transform.rotation,rotationDummy2.transform.rotation,(Time.time - tStart)/rotTime);
 		}
+		if (scrambled && !solved) timerstr = interval(Time.time - tGameStart);
+		if (postscoringStage==0 && Input.GetKeyUp(KeyCode.Return)) postscoringStage = 1;
+	}
+	
+	public void OnGUI() {
+		if (isPirated) return;
+		GUI.skin = skin1;
+		GUI.Label(new Rect(0,0,0.16f*Screen.width,Screen.height)," ","window");
+		if (GUI.Button(new Rect(10,10,150,20),dict["RESET"])) StartCoroutine(Rebuild());
+		GUI.Label(new Rect(10,40,150,20),dict["cube size"]);
+		n1 = GUI.SelectionGrid(new Rect(10,60,150,40),n1-2,cubeSizes,5)+2;
+		if (GUI.Button(new Rect(10,110,150,20),dict["SCRAMBLE"])) Scramble();
+		tweening = GUI.Toggle(new Rect(10,140,150,20),tweening,dict[" tweening"]);
+		int newMapMode = GUI.Toolbar(new Rect(10,170,150,20),mapMode,mapModeOptions);
+		if (newMapMode!=mapMode) {
+			mapMode = newMapMode;
+			map(mapMode);
+		}
+		GUI.Label(new Rect(10,200,150,20),dict["Time: "]+timerstr);
+		GUI.Label(new Rect(10,220,150,20),dict["Moves: "]+steps);
+		if (GUI.Button(new Rect(10,250,150,20),dict["Save current game"])) saveGameToPrefs();
+		if (PlayerPrefs.HasKey("savedGame") && GUI.Button(new Rect(10,280,150,20),dict["Open saved game"])) StartCoroutine(openGameFromPrefs());
+		if (show_scores) GUI.Label(new Rect(0.16f*Screen.width,0,0.84f*Screen.width,Screen.height),scores_info,"box3");
+		if (postscoringStage>=0) GUI.Label(new Rect(0.58f*Screen.width-200,0.5f*Screen.height-40,400,80),postScoreInfo[postscoringStage],"box4");
+		if (postscoringStage==0) nameString = GUI.TextField(new Rect(0.58f*Screen.width-60,0.5f*Screen.height,120,20),nameString);
 	}
 
 	public void addWalls(GameObject box,int i,int j,int k) {
@@ -1042,7 +1068,7 @@ public class nCube : MonoBehaviour {
 		
 		postscoringStage = 0;
 		
-		tGameSolved = Time.time;
+		tGameSolved = Time.time - tGameStart;
 		while (postscoringStage==0) yield return null;
 		
 		Debug.Log ("enter key was released");
@@ -1098,7 +1124,7 @@ public class nCube : MonoBehaviour {
 		postscoringStage = -1;
 	}
 
-	public string Md5Sum(string input) {
+	public static string Md5Sum(string input) {
 		// Use input string to calculate MD5 hash
 		MD5 md5 = System.Security.Cryptography.MD5.Create();
 
