@@ -16,7 +16,6 @@ namespace UnityEngine {
 		}
 		public static Object Instantiate(Object original) => new Material((Material) original);
 		public static Object FindObjectOfType(Type type) => Engine.components.Find(c => type.IsInstanceOfType(c) && c);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 	}
 
 	public class GameObject : Object {
