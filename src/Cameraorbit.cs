@@ -12,8 +12,9 @@ public class Cameraorbit : MonoBehaviour {
 	float y;
 
 	public void Init() {
-		x = transform.eulerAngles.y;
-		y = transform.eulerAngles.x;
+		Vector3 angles = transform.eulerAngles;
+		x = angles.y;
+		y = angles.x;
 		if (y > 180) y -= 360;
 	}
 

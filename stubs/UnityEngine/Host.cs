@@ -84,7 +84,8 @@ namespace UnityEngine {
 		}
 		public static int Toolbar(Rect position, int selected, string[] texts) => SelectionGrid(position, selected, texts, texts.Length);
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) {
-			if (Array.FindIndex(texts, Clicked) >= 0) selected = Array.FindIndex(texts, Clicked);
+			int clicked = Array.FindIndex(texts, Clicked);
+			if (clicked >= 0) selected = clicked;
 			Draw("choice", string.Join(" | ", texts.Select((t, i) => i == selected ? "[" + t + "]" : t)));
 			return selected;
 		}
