@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 [System.Serializable]
@@ -163,9 +164,9 @@ public class nCube : MonoBehaviour {
 		
 		postScoreInfo = new string[] {
 			dict["CONGRATULATIONS! Enter your name:"],
-			"sending scores",
-			"scores sent",
-			"scores sending error"
+			dict["sending scores"],
+			dict["scores sent"],
+			dict["scores sending error"]
 		}; 
 	
 		mapModeOptions = new string[] {
@@ -1264,6 +1265,7 @@ public class nCube : MonoBehaviour {
 		
 		XmlNode xmlCubeMode = xmlDoc.GetElementsByTagName("cubemode")[0];
 		mapMode = int.Parse(xmlCubeMode.InnerText);
+		map(mapMode);
 		
 		
 		XmlNode timeInterval = xmlDoc.GetElementsByTagName("timeInterval")[0];
@@ -1278,10 +1280,10 @@ public class nCube : MonoBehaviour {
 			string cubeName = cubeStrings[0];
 			
 			string[] coordStrings = cubeStrings[1].Replace("(","").Replace(")","").Split(',');
-			Vector3 cubePosition = new Vector3(float.Parse(coordStrings[0]),float.Parse(coordStrings[1]),float.Parse(coordStrings[2]));
+			Vector3 cubePosition = new Vector3(float.Parse(coordStrings[0],CultureInfo.InvariantCulture),float.Parse(coordStrings[1],CultureInfo.InvariantCulture),float.Parse(coordStrings[2],CultureInfo.InvariantCulture));
 			
 			string[] rotStrings = cubeStrings[2].Replace("(","").Replace(")","").Split(',');
-			Vector3 cubeAngles = new Vector3(float.Parse(rotStrings[0]),float.Parse(rotStrings[1]),float.Parse(rotStrings[2]));
+			Vector3 cubeAngles = new Vector3(float.Parse(rotStrings[0],CultureInfo.InvariantCulture),float.Parse(rotStrings[1],CultureInfo.InvariantCulture),float.Parse(rotStrings[2],CultureInfo.InvariantCulture));
 			
 			Transform newcube = transform.Find(cubeName);
 			newcube.transform.position = cubePosition;

@@ -33,7 +33,7 @@ public class readxml : UnityEngine.MonoBehaviour
 		UnityEngine.Debug.Log((System.Object) node.GetValue("example>0>value>0>_text"));
 		UnityEngine.Debug.Log((System.Object) arr1[0]);
 		UnityEngine.Debug.Log((System.Object) arr1[1]);
-		System.String labelsPath = "file://G:/Unity/ncube/Assets/data/guiLabels.xml";
+		System.String labelsPath = "file://" + UnityEngine.Application.dataPath + "/data/guiLabels.xml";
 		UnityEngine.WWW www = new UnityEngine.WWW(labelsPath);
 		// Resumes only once the file request has finished, whether it succeeded or failed.
 		yield return www;

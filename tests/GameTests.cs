@@ -83,5 +83,6 @@ public class GameTests {
 		Assert.Contains("label: CONGRATULATIONS! Enter your name:\nfield: \n", first);
 		Player.Run(Player.Solve(2, 0) + "type Bob\nkey return\n", prefs);
 		Assert.Matches(@"TOP SCORES:\n\nAnn -\t cube 3x3x3 blank;\t Moves: 2;\t Time: 00:00:01\.\d\nBob -", Player.Run("wait 1\nscreen\n", prefs));
+		Assert.Contains("CONGRATULATIONS", Player.Output(Player.Start("player.dll", new[] {"--prefs", prefs}, null, "de_DE.UTF-8"), Player.Solve(0, 0) + "screen\n"));
 	}
 }

@@ -10,8 +10,9 @@ using System.Net.Sockets;
 static class Player {
 	public static string Solve(float beforeSave, float afterSave) => "wait 0.5\ntouch -1 0 1.48\nwait " + beforeSave + "\nclick Save current game\nwait " + afterSave + "\nclick Open saved game\nwait 0.5\ntouch 1 0 1.48\n";
 
-	public static string Run(string input, string prefs, string proxy = null, params string[] args) {
-		Process p = Start("player.dll", args.Concat(new[] {"--prefs", prefs}), proxy);
+	public static string Run(string input, string prefs, string proxy = null, params string[] args) => Output(Start("player.dll", args.Concat(new[] {"--prefs", prefs}), proxy), input);
+
+	public static string Output(Process p, string input) {
 		p.StandardInput.Write(input);
 		p.StandardInput.Close();
 		string error = p.StandardError.ReadToEndAsync().Result;
@@ -20,11 +21,11 @@ static class Player {
 		return output + error;
 	}
 
-	public static Process Start(string dll, IEnumerable<string> args, string proxy = null) {
+	public static Process Start(string dll, IEnumerable<string> args, string proxy = null, string lang = "en_US.UTF-8") {
 		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, dll));
 		foreach (string a in args) info.ArgumentList.Add(a);
-		info.Environment["LANG"] = "en_US.UTF-8";
+		info.Environment["LANG"] = lang;
 		info.Environment["http_proxy"] = proxy ?? "http://127.0.0.1:" + FreePort();
 		return Process.Start(info);
 	}
