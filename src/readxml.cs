@@ -14,48 +14,48 @@ public class readxml : UnityEngine.MonoBehaviour
 		// text.
 		GUI_Labels = new UnityScript.Lang.Array(new System.Object[]{"RESET", "SCRAMBLE", "cube size", " tweening", " mapping", "Time: ", "Moves: "});
 		StartCoroutine_Auto(parseLang());
-		UnityEngine.Debug.Log((System.Object) UnityEngine.Application.systemLanguage);
+		UnityEngine.Debug.Log(UnityEngine.Application.systemLanguage);
 		UnityEngine.Vector3 v = UnityEngine.Vector3.up;
-		UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("V3", v.ToString("F2")));
+		UnityEngine.Debug.Log("V3" + v.ToString("F2"));
 	}
 
 	public virtual System.Collections.IEnumerator parseLang()
 	{
-		XMLNode abc = null;
+		XMLNode labelsDoc = null;
 		XMLParser parser = new XMLParser();
 		// Inline sample document, parsed before the file request is made.
 		XMLNode node = parser.Parse("<example><value type=\"String\">Foobar</value><value type=\"Int\">3</value></example>");
-		XMLNodeList arr1 = node.GetNodeList("example>0>value");
+		XMLNodeList values = node.GetNodeList("example>0>value");
 		// In a path, the number picks an item from the list of same-named nodes and "_text" reads
 		// its text, so this yields "3" and the next log yields "Foobar".
 		System.String val = node.GetValue("example>0>value>1>_text");
-		UnityEngine.Debug.Log((System.Object) val);
-		UnityEngine.Debug.Log((System.Object) node.GetValue("example>0>value>0>_text"));
-		UnityEngine.Debug.Log((System.Object) arr1[0]);
-		UnityEngine.Debug.Log((System.Object) arr1[1]);
+		UnityEngine.Debug.Log(val);
+		UnityEngine.Debug.Log(node.GetValue("example>0>value>0>_text"));
+		UnityEngine.Debug.Log(values[0]);
+		UnityEngine.Debug.Log(values[1]);
 		System.String labelsPath = "file://" + UnityEngine.Application.dataPath + "/data/guiLabels.xml";
 		UnityEngine.WWW www = new UnityEngine.WWW(labelsPath);
 		// Resumes only once the file request has finished, whether it succeeded or failed.
 		yield return www;
 		if (www.error != null)
 		{
-			UnityEngine.Debug.Log((System.Object) "error");
+			UnityEngine.Debug.Log("error");
 		}
 		else
 		{
-			abc = parser.Parse(www.text);
-			XMLNodeList arr = abc.GetNodeList("lang>0>glabel");
-			UnityEngine.Debug.Log((System.Object) arr);
-			UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("abc1", abc.GetValue("lang>0>glabel>0>_text")));
-			System.Collections.IEnumerator labels = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(abc.GetNodeList("lang>0>glabel"));
+			labelsDoc = parser.Parse(www.text);
+			XMLNodeList glabels = labelsDoc.GetNodeList("lang>0>glabel");
+			UnityEngine.Debug.Log(glabels);
+			UnityEngine.Debug.Log("abc1" + labelsDoc.GetValue("lang>0>glabel>0>_text"));
+			System.Collections.IEnumerator labels = labelsDoc.GetNodeList("lang>0>glabel").GetEnumerator();
 			while (labels.MoveNext())
 			{
 				// The enumerator yields untyped items, so each one is coerced to XMLNode before
 				// reading its text.
-				XMLNode n = (XMLNode) Boo.Lang.Runtime.RuntimeServices.Coerce(labels.Current, typeof(XMLNode));
-				UnityEngine.Debug.Log((System.Object) n.GetValue("_text"));
+				XMLNode n = (XMLNode) labels.Current;
+				UnityEngine.Debug.Log(n.GetValue("_text"));
 			}
-			UnityEngine.Debug.Log((System.Object) www.text);
+			UnityEngine.Debug.Log(www.text);
 		}
 	}
 
@@ -93,23 +93,23 @@ public class scores : UnityEngine.MonoBehaviour
 		// The hash covers the raw values in this order, before URL escaping, so a change of order
 		// or format changes the hash.
 		System.String hash = md5functions.Md5Sum(System.String.Concat(pname, gmode, moves1, stime, secretKey));
-		System.String highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(addScoreUrl, "playername=");
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, UnityEngine.WWW.EscapeURL((System.String) Boo.Lang.Runtime.RuntimeServices.Coerce(pname, typeof(System.String))));
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, "&gamemode=");
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, UnityEngine.WWW.EscapeURL((System.String) Boo.Lang.Runtime.RuntimeServices.Coerce(gmode, typeof(System.String))));
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, "&moves=");
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, UnityEngine.WWW.EscapeURL((System.String) Boo.Lang.Runtime.RuntimeServices.Coerce(moves1, typeof(System.String))));
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, "&solvingtime=");
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, UnityEngine.WWW.EscapeURL((System.String) Boo.Lang.Runtime.RuntimeServices.Coerce(stime, typeof(System.String))));
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, "&hash=");
-		highscore_url = Boo.Lang.Runtime.RuntimeServices.op_Addition(highscore_url, hash);
+		System.String highscore_url = addScoreUrl + "playername=";
+		highscore_url += UnityEngine.WWW.EscapeURL((System.String) pname);
+		highscore_url += "&gamemode=";
+		highscore_url += UnityEngine.WWW.EscapeURL((System.String) gmode);
+		highscore_url += "&moves=";
+		highscore_url += UnityEngine.WWW.EscapeURL((System.String) moves1);
+		highscore_url += "&solvingtime=";
+		highscore_url += UnityEngine.WWW.EscapeURL((System.String) stime);
+		highscore_url += "&hash=";
+		highscore_url += hash;
 		UnityEngine.WWW hs_post = new UnityEngine.WWW(highscore_url);
 		yield return hs_post;
-		UnityEngine.Debug.Log((System.Object) hs_post.text);
+		UnityEngine.Debug.Log(hs_post.text);
 		// A null or empty error counts as success; the response text is logged either way.
-		if (!(System.String.IsNullOrEmpty((hs_post.error))))
+		if (!System.String.IsNullOrEmpty(hs_post.error))
 		{
-			UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("There was an error posting the high score: ", hs_post.error));
+			UnityEngine.MonoBehaviour.print("There was an error posting the high score: " + hs_post.error);
 		}
 	}
 
@@ -119,13 +119,13 @@ public class scores : UnityEngine.MonoBehaviour
 		UnityEngine.WWW hs_get = new UnityEngine.WWW(highscoreUrl);
 		yield return hs_get;
 		// On error the label keeps the "Loading Scores" text.
-		if (System.String.IsNullOrEmpty((hs_get.error)))
+		if (System.String.IsNullOrEmpty(hs_get.error))
 		{
-			scores_info = Boo.Lang.Runtime.RuntimeServices.op_Addition("HALL OF FAME\n\n", hs_get.text);
+			scores_info = "HALL OF FAME\n\n" + hs_get.text;
 		}
 		else
 		{
-			UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("There was an error getting the high score: ", hs_get.error));
+			UnityEngine.MonoBehaviour.print("There was an error getting the high score: " + hs_get.error);
 		}
 	}
 
@@ -138,23 +138,23 @@ public class scores : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.skin = skin1;
 		// The left panel takes 16% of the width and the scores take the other 84%; at 1000 px wide
 		// that is 160 and 840.
-		UnityEngine.GUI.Label(new UnityEngine.Rect(((System.Single) 0), ((System.Single) 0), 0.16f * UnityEngine.Screen.width, ((System.Single) UnityEngine.Screen.height)), " ", "window");
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect(((System.Single) 10), ((System.Single) 10), ((System.Single) 150), ((System.Single) 20)), "enter name"))
+		UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, 0.16f * UnityEngine.Screen.width, UnityEngine.Screen.height), " ", "window");
+		if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, 10, 150, 20), "enter name"))
 		{
 			name_entering = true;
-			solvingtime += -(1);
+			solvingtime -= 1;
 			moves++;
 		}
-		UnityEngine.GUI.Label(new UnityEngine.Rect(0.16f * UnityEngine.Screen.width, ((System.Single) 0), 0.84f * UnityEngine.Screen.width, ((System.Single) UnityEngine.Screen.height)), scores_info, "box3");
+		UnityEngine.GUI.Label(new UnityEngine.Rect(0.16f * UnityEngine.Screen.width, 0, 0.84f * UnityEngine.Screen.width, UnityEngine.Screen.height), scores_info, "box3");
 		if (name_entering)
 		{
 			// 0.58 is the middle of the scores panel (0.16 + 0.84 / 2); the 200 and 40 offsets
 			// centre the 400×80 box.
-			UnityEngine.GUI.Label(new UnityEngine.Rect(0.58f * UnityEngine.Screen.width - 200, 0.5f * UnityEngine.Screen.height - 40, ((System.Single) 400), ((System.Single) 80)), "Congratulations! Enter your name", "box4");
-			nameString = UnityEngine.GUI.TextField(new UnityEngine.Rect(0.58f * UnityEngine.Screen.width - 60, 0.5f * UnityEngine.Screen.height, ((System.Single) 120), ((System.Single) 20)), nameString);
+			UnityEngine.GUI.Label(new UnityEngine.Rect(0.58f * UnityEngine.Screen.width - 200, 0.5f * UnityEngine.Screen.height - 40, 400, 80), "Congratulations! Enter your name", "box4");
+			nameString = UnityEngine.GUI.TextField(new UnityEngine.Rect(0.58f * UnityEngine.Screen.width - 60, 0.5f * UnityEngine.Screen.height, 120, 20), nameString);
 			if (name_entered)
 			{
-				UnityEngine.Debug.Log((System.Object) Boo.Lang.Runtime.RuntimeServices.op_Addition(nameString, moves.ToString()));
+				UnityEngine.Debug.Log(nameString + moves.ToString());
 				name_entering = false;
 				name_entered = false;
 			}
@@ -165,11 +165,11 @@ public class scores : UnityEngine.MonoBehaviour
 		// GetKeyUp is true only in the frame the key is released, so one press starts one post.
 		if (name_entering && UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Return))
 		{
-			UnityEngine.Debug.Log((System.Object) "enter key was released");
+			UnityEngine.Debug.Log("enter key was released");
 			name_entered = true;
 			// Moves and time are sent as labelled text such as "moves: 25", and the hash is
 			// computed over that same text.
-			StartCoroutine_Auto(postScore(nameString, gamemode, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("moves", ": "), moves.ToString()), Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("time", ": "), solvingtime.ToString())));
+			StartCoroutine_Auto(postScore(nameString, gamemode, "moves: " + moves.ToString(), "time: " + solvingtime.ToString()));
 		}
 	}
 
