@@ -162,19 +162,6 @@ public class nCube : MonoBehaviour {
 			dict["picture"]
 		};
 		
-		postScoreInfo = new string[] {
-			dict["CONGRATULATIONS! Enter your name:"],
-			dict["sending scores"],
-			dict["scores sent"],
-			dict["scores sending error"]
-		}; 
-	
-		mapModeOptions = new string[] {
-			dict["blank"],
-			dict["arrows"],
-			dict["picture"]
-		};
-		
 		//getting highscores
 		//if not playerprefs use webserver
 		yield return StartCoroutine(getScores());
@@ -380,19 +367,16 @@ public class nCube : MonoBehaviour {
 	}
 	
 	public void sceneSetup() {
-		int dist = -2*n;
 		Vector3 bp = basePlane.transform.position;
-		bp.y = dist;
+		bp.y = -2*n;
 		basePlane.transform.position = bp;
 		
 		cam.transform.position = Vector3.zero; 
-		Vector3 rot = Vector3.zero;
 		Quaternion q = cam.transform.rotation;
-		q.eulerAngles = rot;
+		q.eulerAngles = Vector3.zero;
 		cam.transform.rotation = q;
-		int amount = -n*2;
 		Vector3 vect = cam.transform.position;
-		vect.z = amount;
+		vect.z = -n*2;
 		cam.transform.position = vect;
 		cam.transform.RotateAround(Vector3.zero,Vector3.up,45);
 		((Cameraorbit) cam.GetComponent(typeof(Cameraorbit))).distance = n*2;
@@ -563,99 +547,89 @@ public class nCube : MonoBehaviour {
 			
 			((MeshFilter) wall.GetComponent(typeof(MeshFilter))).mesh = mesh;
 
-			int i = pos;
-			
-			if (i==0) {
+			if (pos==0) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(s-a,s-b,0),mul*new Vector3(s-a,-s+b,0),mul*new Vector3(-s+a,-s+b,0)};
 				Debug.Log("a1"+a);
 				Debug.Log("b1"+b);
 				mesh.uv =  new Vector2[] {mul*new Vector2(0,1-b/s),mul*new Vector2(0,0),mul*new Vector2(1-a/s,0)};
 				
-				float vx = s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.z = vx;
+				vect2.z = s;
 				wall.transform.localPosition = vect2;
 			}
 				
-			else if (i==1) {
+			else if (pos==1) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(0,-s+b,-s+a),mul*new Vector3(0,-s+b,s-a),mul*new Vector3(0,s-b,s-a)};
 				
 				mesh.uv =  new Vector2[] {mul*new Vector2(-1+a/s,0),new Vector2(0,0),mul*new Vector2(0,1-b/s)};
 				
-				float vx = s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.x = vx;
+				vect2.x = s;
 				wall.transform.localPosition = vect2;
 				
 				sX = true;
 				
 			}
-			else if (i==2) {
+			else if (pos==2) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(-s+a,-s+b,0),mul*new Vector3(s-a,-s+b,0),mul*new Vector3(s-a,s-b,0)};
 			
 				mesh.uv =  new Vector2[] {mul*new Vector2(-1+a/s,0),new Vector2(0,0),mul*new Vector2(0,1-b/s)};
 				
-				float vx = -s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.z = vx;
+				vect2.z = -s;
 				wall.transform.localPosition = vect2;
 				sX = true;
 				
 			}
-			else if (i==3) {
+			else if (pos==3) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(0,s-b,s-a),mul*new Vector3(0,-s+b,s-a),mul*new Vector3(0,-s+b,-s+a)};
 				
 				mesh.uv =  new Vector2[] {mul*new Vector2(0,1-b/s),mul*new Vector2(0,0),mul*new Vector2(1-a/s,0)};
 				
-				float vx = -s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.x = vx;
+				vect2.x = -s;
 				wall.transform.localPosition = vect2;
 			}
-			else if (i==4) {
+			else if (pos==4) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(s-a,0,s-b),mul*new Vector3(s-a,0,-s+b),mul*new Vector3(-s+a,0,-s+b)};
 				
 				mesh.uv =  new Vector2[] {mul*new Vector2(0,1-b/s),mul*new Vector2(0,0),mul*new Vector2(1-a/s,0)};
 				
-				float vx = -s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.y = vx;
+				vect2.y = -s;
 				wall.transform.localPosition = vect2;
 			}
-			else if (i==5) {
+			else if (pos==5) {
 				mesh.vertices = new Vector3[] {mul*new Vector3(-s+a,0,-s+b),mul*new Vector3(s-a,0,-s+b),mul*new Vector3(s-a,0,s-b)};
 				
 				mesh.uv =  new Vector2[] {mul*new Vector2(1-a/s,0),mul*new Vector2(0,0),mul*new Vector2(0,-1+b/s)};
 				
-				float vx = s;
 				Vector3 vect2 = wall.transform.localPosition;
-				vect2.y = vx;
+				vect2.y = s;
 				wall.transform.localPosition = vect2;
 
 				sY = true;
 				
 			}
 			int matPos = 0;
-			Vector2 pos2 = vect;
-			
-			if (pos2==new Vector2(0,n-1)) {
+			if (vect==new Vector2(0,n-1)) {
 				
 				matPos = 5;
 				if (sX) matPos = 4;
 				if (sY) matPos = 6;				
 			}
-			else if (pos2==new Vector2(0,0)) {
+			else if (vect==new Vector2(0,0)) {
 				matPos = 6;
 				if (sX) matPos = 7;
 				if (sY) matPos = 5;
 				 
 			}
-			else if (pos2==new Vector2(n-1,0)) {
+			else if (vect==new Vector2(n-1,0)) {
 				matPos = 7;
 				if (sX) matPos = 6;
 				if (sY) matPos = 4;
 			}
-			else if (pos2==new Vector2(n-1,n-1)) {
+			else if (vect==new Vector2(n-1,n-1)) {
 				matPos = 4;
 				if (sX) matPos = 5;
 				if (sY) matPos = 7;
@@ -701,29 +675,25 @@ public class nCube : MonoBehaviour {
 		mesh.triangles = new int[] {0,2,1,0,3,2}; 
 		mesh.RecalculateNormals();
 		
-		int i;
-		
-		float vx = s;
 		Vector3 vect = wall.transform.position;
-		vect.z = vx;
+		vect.z = s;
 		wall.transform.position = vect;
-		i = pos;
-		if (i == 0) {
+		if (pos == 0) {
 			
 		}
-		else if (i == 1) {
+		else if (pos == 1) {
 			wall.transform.RotateAround(Vector3.zero,Vector3.up,90);
 		}
-		else if (i == 2) {
+		else if (pos == 2) {
 			wall.transform.RotateAround(Vector3.zero,Vector3.up,180);
 		}
-		else if (i == 3) {
+		else if (pos == 3) {
 			wall.transform.RotateAround(Vector3.zero,Vector3.up,270);
 		}
-		else if (i == 4) {
+		else if (pos == 4) {
 			wall.transform.RotateAround(Vector3.zero,Vector3.right,90);
 		}
-		else if (i == 5) { 
+		else if (pos == 5) { 
 			wall.transform.RotateAround(Vector3.zero,Vector3.right,270);
 		}
 		
@@ -732,19 +702,16 @@ public class nCube : MonoBehaviour {
 		} else {
 			wall.renderer.material = mats[pos];
 		
-			int xc = x1;
-			
-			if (xc == 0) {
+			if (x1 == 0) {
 				mat = edgeMats[pos][1];
 			}
-			else if (xc == n-1) {
+			else if (x1 == n-1) {
 				mat = edgeMats[pos][0];
 			}
-			int yc = y1;
-			if (yc == 0) {
+			if (y1 == 0) {
 				mat = edgeMats[pos][2];
 			}
-			else if (yc == n-1) {
+			else if (y1 == n-1) {
 				mat = edgeMats[pos][3];
 			}
 			
