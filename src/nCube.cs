@@ -961,17 +961,17 @@ public class nCube : MonoBehaviour {
 				if (z1!=z2) zVerified = false;
 				if (!xVerified && !yVerified && !zVerified) return false;
 				
-				bool isCenter = false;
-				if (k<=n || k>=n*(n-1) || k%n == 0 || (k+1)%n == 0) isCenter = true;
+				bool isBorder = false;
+				if (k<=n || k>=n*(n-1) || k%n == 0 || (k+1)%n == 0) isBorder = true;
 				
-				if (mapMode!=0 || isCenter) {
+				if (mapMode!=0 || isBorder) {
 					string qv2 = superArr[j][k].transform.rotation.eulerAngles.ToString();
 				
 					if (qv1 != qv2) return false;
 					qv1 = qv2;
 				}
 				
-				if (mapMode == 2 && !isCenter) {
+				if (mapMode == 2 && !isBorder) {
 					
 					int check = 0;
 					if (x1!=x2) {
