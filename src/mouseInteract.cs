@@ -32,10 +32,10 @@ public class mouseInteract : MonoBehaviour {
 			if (edge == Vector3.zero || Vector3.Dot(half, e) > Vector3.Dot(half, edge)) edge = e;
 		}
 		Vector3 axis = Vector3.Cross(edge, normal);
-		string version = axis.x != 0 ? "x" : axis.y != 0 ? "y" : "z";
+		string axisName = axis.x != 0 ? "x" : axis.y != 0 ? "y" : "z";
 		int index = (int) Mathf.Round((axis.x != 0 ? p.x : axis.y != 0 ? p.y : p.z) + 0.5f * (n - 1));
 		cube.isTweening = cube.tweening;
-		cube.StartCoroutine(cube.selectRotate(version, axis, index, index, index, !cube.tweening));
+		cube.StartCoroutine(cube.selectRotate(axisName, axis, index, index, index, !cube.tweening));
 	}
 
 	static Vector3 Axis(Vector3 v) {

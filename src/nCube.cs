@@ -800,7 +800,7 @@ public class nCube : MonoBehaviour {
 		steps = 0;
 	}
 	
-	public IEnumerator selectRotate(string version1,Vector3 axis,int ixx,int iyy,int izz, bool noSmoothing) {
+	public IEnumerator selectRotate(string axisName,Vector3 axis,int ixx,int iyy,int izz, bool noSmoothing) {
 		
 		solved = false;
 		show_scores = false;
@@ -811,7 +811,7 @@ public class nCube : MonoBehaviour {
 		
 		foreach (Transform box in transform) {
 		
-			switch (version1) {
+			switch (axisName) {
 				case "x":
 					
 					if (Mathf.Round(box.transform.position.x+0.5f*(n-1)) == ixx) {
