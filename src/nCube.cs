@@ -867,12 +867,12 @@ public class nCube : MonoBehaviour {
 		}
 	}
 	
-	public void map(int ver) {
+	public void map(int mode) {
 		
 		Texture tex= null;
 		Texture2D[] texs = new Texture2D[4];
 	
-		switch (ver) {
+		switch (mode) {
 			
 			case 0:
 				break;
@@ -920,7 +920,7 @@ public class nCube : MonoBehaviour {
 						ia.mat.SetTexture("_MainTex",tex);
 						ia.matOver.SetTexture("_MainTex",tex);
 						ia.matOver.SetTextureScale("_Illum",new Vector2(n,n));
-						if (ver==1) {
+						if (mode==1) {
 							mat.SetTextureScale("_MainTex",new Vector2(n,n));
 							ia.mat.SetTextureScale("_MainTex",new Vector2(n,n));
 							ia.matOver.SetTextureScale("_MainTex",new Vector2(n,n));
@@ -932,7 +932,7 @@ public class nCube : MonoBehaviour {
 					}
 				
 				} else {
-					if (ver==1) mat.SetTextureScale("_MainTex",new Vector2(n,n));
+					if (mode==1) mat.SetTextureScale("_MainTex",new Vector2(n,n));
 					else mat.SetTextureScale("_MainTex",new Vector2(1,1));
 				}
 			}
