@@ -47,7 +47,7 @@ public class readxml : UnityEngine.MonoBehaviour
 			XMLNodeList glabels = labelsDoc.GetNodeList("lang>0>glabel");
 			UnityEngine.Debug.Log(glabels);
 			UnityEngine.Debug.Log("abc1" + labelsDoc.GetValue("lang>0>glabel>0>_text"));
-			System.Collections.IEnumerator labels = labelsDoc.GetNodeList("lang>0>glabel").GetEnumerator();
+			System.Collections.IEnumerator labels = glabels.GetEnumerator();
 			while (labels.MoveNext())
 			{
 				// The enumerator yields untyped items, so each one is coerced to XMLNode before
